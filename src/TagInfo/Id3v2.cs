@@ -15,7 +15,7 @@ namespace TagInfo
 		static Encoding[] EncodingList = {
 											 Encoding.GetEncoding(28591), //ISO-8859-1
 											 Encoding.Unicode,
-											 Encoding.Unicode,
+											 Encoding.BigEndianUnicode,
 											 Encoding.UTF8
 										 };
 

@@ -530,4 +530,324 @@ namespace WinRenamer
         }
 
     }
+
+    /// <summary>
+    /// Starts the program behind the trial check.
+    /// </summary>
+    public static class Program
+    {
+        [STAThread]
+        public static void Main()
+        {
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "WinRenamer");
+            Directory.CreateDirectory(folder);
+            string message;
+            bool isAllowed = CheckTrial(new RegistryStorage(@"Software\WinRenamer"),
+                                        new SharewareTrial(30, 5, Path.Combine(folder, "UsageCount.txt")), out message);
+            if (message != null)
+            {
+                MessageBox.Show(message, "WinRenamer");
+            }
+            if (isAllowed)
+            {
+                Application.Run(new MainForm(Directory.GetCurrentDirectory()));
+            }
+        }
+
+        /// <summary>
+        /// False when the window must not open. Message is what to show first, or null.
+        /// </summary>
+        public static bool CheckTrial(SharewareStorage storage, SharewareTrial trial, out string message)
+        {
+            message = null;
+            SharewareRegistration reg = storage.Read();
+            if (storage.IsFirstUsage())
+            {
+                reg = trial.GenerateTrialKey();
+                storage.Write(reg);
+            }
+            // This code has no key check, so only the trial key is accepted.
+            if (!trial.IsTrial(reg) || trial.DaysLeft(reg) == 0)
+            {
+                message = "The evaluation period has ended.";
+                return false;
+            }
+            if (trial.IncrementUsageCount())
+            {
+                message = String.Format("Evaluation copy: {0} days left.", trial.DaysLeft(reg));
+            }
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// Keeps the registration (user, key, date) in the registry under HKEY_CURRENT_USER.
+    /// </summary>
+    public class RegistryStorage : SharewareStorage
+    {
+        private string m_keyName;
+
+        public RegistryStorage(string keyName)
+        {
+            m_keyName = keyName;
+        }
+
+        public override SharewareRegistration Read()
+        {
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(m_keyName))
+            {
+                m_isFirstUsage = (key == null || key.GetValue("Key") == null);
+                if (m_isFirstUsage)
+                {
+                    return new SharewareRegistration();
+                }
+                // An unreadable date gives MinValue, which has no days left.
+                long ticks = Utils.TryParseInt64(Convert.ToString(key.GetValue("Date")), 0, DateTime.MaxValue.Ticks);
+                return new SharewareRegistration(Convert.ToString(key.GetValue("User")), Convert.ToString(key.GetValue("Key")),
+                                                 new DateTime(Math.Max(ticks, 0)));
+            }
+        }
+
+        public override bool Write(SharewareRegistration reg)
+        {
+            try
+            {
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(m_keyName))
+                {
+                    key.SetValue("User", reg.User);
+                    key.SetValue("Key", reg.Key);
+                    key.SetValue("Date", reg.Date.Ticks.ToString());
+                }
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Main window: the folder's files, the rename panels, the preview and the rename.
+    /// </summary>
+    public class MainForm : Form
+    {
+        private TextBox tbFolder;
+        private Button btnUp;
+        private ListView listView;
+        private FlowLayoutPanel flowPanels;
+        private CheckBox cbIncludeExt;
+        private Button btnRename;
+        private Button btnReset;
+        private FileIconManager iconManager;
+        // MP3 first, since it sets the whole name.
+        private IRenamePanel[] panels = { new PanelMp3(), new PanelReplace(), new PanelInsert(), new PanelNumbers(), new PanelExtension() };
+        private string m_folder;
+        private bool m_isShown = false;
+
+        public MainForm(string folder)
+        {
+            InitializeComponent();
+            iconManager = new FileIconManager(listView.SmallImageList, -1);
+            foreach (IRenamePanel panel in panels)
+            {
+                flowPanels.Controls.Add((Control)panel);
+                panel.PreviewChanged += new EventHandler(generic_Changed);
+            }
+            flowPanels.Controls.AddRange(new Control[] { cbIncludeExt, btnRename, btnReset });
+            OpenFolder(folder);
+        }
+
+        private void InitializeComponent()
+        {
+            this.tbFolder = new TextBox();
+            this.btnUp = new Button();
+            this.listView = new ListView();
+            this.flowPanels = new FlowLayoutPanel();
+            this.cbIncludeExt = new CheckBox();
+            this.btnRename = new Button();
+            this.btnReset = new Button();
+            Panel top = new Panel();
+            // 
+            // tbFolder
+            // 
+            this.tbFolder.Name = "tbFolder";
+            this.tbFolder.Dock = DockStyle.Fill;
+            this.tbFolder.KeyDown += new KeyEventHandler(this.tbFolder_KeyDown);
+            // 
+            // btnUp
+            // 
+            this.btnUp.Name = "btnUp";
+            this.btnUp.Dock = DockStyle.Right;
+            this.btnUp.Width = 30;
+            this.btnUp.Image = Properties.Resources.Arrow_Up;
+            this.btnUp.Click += new EventHandler(this.btnUp_Click);
+            top.Controls.AddRange(new Control[] { this.tbFolder, this.btnUp });
+            top.Dock = DockStyle.Top;
+            top.Height = 22;
+            // 
+            // listView
+            // 
+            this.listView.Name = "listView";
+            this.listView.Dock = DockStyle.Fill;
+            this.listView.View = View.Details;
+            this.listView.FullRowSelect = true;
+            this.listView.SmallImageList = new ImageList();
+            this.listView.Columns.Add("Name", 200);
+            this.listView.Columns.Add("New Name", 200);
+            this.listView.Columns.Add("Status", 120);
+            this.listView.DoubleClick += new EventHandler(this.listView_DoubleClick);
+            // 
+            // flowPanels
+            // 
+            this.flowPanels.Name = "flowPanels";
+            this.flowPanels.Dock = DockStyle.Left;
+            this.flowPanels.Width = 300;
+            this.flowPanels.FlowDirection = FlowDirection.TopDown;
+            this.flowPanels.WrapContents = false;
+            this.flowPanels.AutoScroll = true;
+            // 
+            // cbIncludeExt
+            // 
+            this.cbIncludeExt.Name = "cbIncludeExt";
+            this.cbIncludeExt.Text = "Include extension";
+            this.cbIncludeExt.AutoSize = true;
+            this.cbIncludeExt.CheckedChanged += new EventHandler(this.generic_Changed);
+            // 
+            // btnRename
+            // 
+            this.btnRename.Name = "btnRename";
+            this.btnRename.Text = "Rename";
+            this.btnRename.Click += new EventHandler(this.btnRename_Click);
+            // 
+            // btnReset
+            // 
+            this.btnReset.Name = "btnReset";
+            this.btnReset.Text = "Reset";
+            this.btnReset.Click += new EventHandler(this.btnReset_Click);
+            // 
+            // MainForm
+            // 
+            this.Text = "WinRenamer";
+            this.ClientSize = new System.Drawing.Size(860, 560);
+            this.Controls.AddRange(new Control[] { this.listView, this.flowPanels, top });
+            this.Shown += new EventHandler(this.MainForm_Shown);
+        }
+
+        /// <summary>
+        /// Lists the subfolders and files of a folder.
+        /// </summary>
+        private void OpenFolder(string folder)
+        {
+            if (!Directory.Exists(folder))
+                return;
+            m_folder = Path.GetFullPath(folder);
+            tbFolder.Text = m_folder;
+            listView.Items.Clear();
+            string[] dirs = Directory.GetDirectories(m_folder);
+            string[] files = Directory.GetFiles(m_folder);
+            Array.Sort(dirs);
+            Array.Sort(files);
+            foreach (string dir in dirs)
+                AddItem(Path.GetFileName(dir), true, iconManager.IconIndexForFolder());
+            foreach (string file in files)
+                AddItem(Path.GetFileName(file), false, iconManager.IconIndexForFile(file));
+            Preview();
+        }
+
+        private void AddItem(string name, bool isDir, int iconIndex)
+        {
+            ListViewItem item = new ListViewItem(new string[] { name, "", "" }, iconIndex);
+            item.Tag = new LorreTor.FileRenamer(m_folder, name, isDir);
+            listView.Items.Add(item);
+        }
+
+        /// <summary>
+        /// Each panel renames each item in list order, then new names that are another
+        /// item's current name are marked as duplicates.
+        /// </summary>
+        private void Preview()
+        {
+            // Every panel's Load fills its lists before the window is shown.
+            if (!m_isShown)
+                return;
+            for (int index = 0; index < listView.Items.Count; index++)
+            {
+                LorreTor.FileRenamer renamer = (LorreTor.FileRenamer)listView.Items[index].Tag;
+                renamer.Reset();
+                foreach (IRenamePanel panel in panels)
+                    panel.Rename(renamer, index, cbIncludeExt.Checked);
+            }
+            DupeFileList dupes = new DupeFileList(listView);
+            foreach (ListViewItem item in listView.Items)
+            {
+                LorreTor.FileRenamer renamer = (LorreTor.FileRenamer)item.Tag;
+                ListViewItem other = dupes.Search(renamer.NewName.Path, renamer.NewName.Name);
+                if (other != null && other != item)
+                {
+                    renamer.StatusLevel = LorreTor.StatusLevelType.Error;
+                    renamer.StatusMessage = "Duplicate Name";
+                }
+                ShowItem(item);
+            }
+        }
+
+        private void ShowItem(ListViewItem item)
+        {
+            LorreTor.FileRenamer renamer = (LorreTor.FileRenamer)item.Tag;
+            item.Text = renamer.OldName.Name;
+            item.SubItems[1].Text = renamer.NewName.Name;
+            item.SubItems[2].Text = renamer.StatusMessage;
+            item.ForeColor = renamer.StatusColor;
+        }
+
+        #region Event Handlers
+
+        private void MainForm_Shown(object sender, EventArgs e)
+        {
+            m_isShown = true;
+            Preview();
+        }
+
+        private void generic_Changed(object sender, EventArgs e)
+        {
+            Preview();
+        }
+
+        private void tbFolder_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+                OpenFolder(tbFolder.Text);
+        }
+
+        private void btnUp_Click(object sender, EventArgs e)
+        {
+            DirectoryInfo parent = Directory.GetParent(m_folder);
+            if (parent != null)
+                OpenFolder(parent.FullName);
+        }
+
+        private void listView_DoubleClick(object sender, EventArgs e)
+        {
+            if (listView.SelectedItems.Count == 1)
+                OpenFolder(((LorreTor.FileRenamer)listView.SelectedItems[0].Tag).OldName.FullName);
+        }
+
+        private void btnRename_Click(object sender, EventArgs e)
+        {
+            foreach (ListViewItem item in listView.Items)
+            {
+                ((LorreTor.FileRenamer)item.Tag).DoRename();
+                ShowItem(item);
+            }
+        }
+
+        private void btnReset_Click(object sender, EventArgs e)
+        {
+            foreach (IRenamePanel panel in panels)
+                panel.Reset();
+        }
+
+        #endregion
+    }
 }
