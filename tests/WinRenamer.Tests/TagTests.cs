@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using TagInfo;
+using Xunit;
+
+namespace WinRenamer.Tests
+{
+	public class TagTests : IDisposable
+	{
+		string file = Path.GetTempFileName();
+
+		public void Dispose() { File.Delete(file); }
+
+		[Fact]
+		public void Id3v22Frames()
+		{
+			Mp3File.Write(file, 2, new string[,] { { "TT2", "Title" }, { "TP1", "Artist" }, { "TCO", "Jazz" } });
+			Id3v2 tag = new Id3v2();
+			tag.Read(file);
+			Assert.Equal("Title", tag.Title);
+			Assert.Equal("Artist", tag.Artist);
+			Assert.Equal("Jazz", tag.Genre);
+		}
+
+		[Fact]
+		public void Id3v24SyncSafeFramesGenreCodeAndTrackOfTotal()
+		{
+			string title = new string('t', 200);
+			Mp3File.Write(file, 4, new string[,] { { "TIT2", title }, { "TCON", "(17)" }, { "TRCK", "3/12" } });
+			Id3v2 tag = new Id3v2();
+			tag.Read(file);
+			Assert.Equal(title, tag.Title);
+			Assert.Equal("Rock", tag.Genre);
+			Assert.Equal("3", tag.TrackString);
+			Assert.Equal("12", tag.TotalTracks);
+		}
+
+		[Fact]
+		public void FrameThatCannotBeWholeEndsTheReading()
+		{
+			File.WriteAllBytes(file, new byte[] { (byte)'I', (byte)'D', (byte)'3', 3, 0, 0, 0, 0, 0, 20,
+				(byte)'T', (byte)'I', (byte)'T', (byte)'2', 0, 0, 1, 0, 0, 0, 0, (byte)'a', 0, 0, 0, 0, 0, 0, 0, 0 });
+			Id3v2 tag = new Id3v2();
+			tag.Read(file);
+			Assert.True(tag.HasTag);
+			Assert.Equal("", tag.Title);
+		}
+
+		[Fact]
+		public void Id3v1TrackAndGenre()
+		{
+			File.WriteAllBytes(file, Mp3File.V1("T", "A", "B", "1999", 7, 200));
+			Id3Combined tag = new Id3Combined();
+			tag.Read(file);
+			Assert.Equal("T", tag.Title);
+			Assert.Equal(7, tag.Track);
+			Assert.Equal("", tag.Genre);
+			Assert.True(Id3Combined.IsId3FileFormat("MP3"));
+		}
+	}
+}
