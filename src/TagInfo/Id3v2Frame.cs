@@ -24,13 +24,8 @@ namespace TagInfo
 			int headerLength = (version == 2) ? 6 : 10;
 			Stream s = br.BaseStream;
 
-			if (s.Length - s.Position < headerLength)
-			{
-				frame.IsPadding = true;
-				return frame;
-			}
-
-			byte[] id = br.ReadBytes(idLength);
+			// Too few bytes for a frame header read as padding.
+			byte[] id = (s.Length - s.Position < headerLength) ? new byte[1] : br.ReadBytes(idLength);
 			if (id[0] == 0)
 			{
 				frame.IsPadding = true;
