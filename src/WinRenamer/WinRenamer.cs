@@ -640,8 +640,9 @@ namespace WinRenamer
         private Button btnRename;
         private Button btnReset;
         private FileIconManager iconManager;
-        // MP3 first, since it sets the whole name.
-        private IRenamePanel[] panels = { new PanelMp3(), new PanelReplace(), new PanelInsert(), new PanelNumbers(), new PanelExtension() };
+        // MP3 last: it sets the whole name, and its "Empty Tags" and "Not Id3 File" statuses
+        // must not be recomputed by a later panel.
+        private IRenamePanel[] panels = { new PanelReplace(), new PanelInsert(), new PanelNumbers(), new PanelExtension(), new PanelMp3() };
         private string m_folder;
         private bool m_isShown = false;
 

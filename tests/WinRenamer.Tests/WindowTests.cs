@@ -140,6 +140,20 @@ namespace WinRenamer.Tests
 		}
 
 		[Fact]
+		public void Mp3PanelDecidesNameAndStatusAfterTheOtherPanels()
+		{
+			Mp3File.Write(Path.Combine(dir, "a.mp3"), 3, new string[,] { { "TIT2", "Title" }, { "TPE1", "Artist" } });
+			ListView list = Open("b.jpg", "notag.mp3");
+			Find<ComboBox>("cbCommonMp3Tag").SelectedIndex = 2;
+			Assert.Equal("Artist - Title.mp3", Column(list, 1)[1]);
+			Assert.Equal(new[] { "Not Id3 File", "Preview Ok", "Not Id3 File", "Empty Tags" }, Column(list, 2));
+			Find<Button>("btnRename").PerformClick();
+			string[] names = Array.ConvertAll(Directory.GetFileSystemEntries(dir), Path.GetFileName);
+			Array.Sort(names);
+			Assert.Equal(new[] { "Artist - Title.mp3", "b.jpg", "notag.mp3", "sub" }, names);
+		}
+
+		[Fact]
 		public void ResetBringsThePanelsBack()
 		{
 			ListView list = Open("a.txt");
