@@ -110,7 +110,9 @@ namespace TagInfo
 				// Encoding bytes above 3 yield an empty string.
 				if (encoding <= 3)
 				{
-					string rawStr = EncodingList[encoding].GetString(data, 1, data.Length-1);
+					// A comment frame (COM, COMM) has its text after the language and the description.
+					int start = frameName.StartsWith("COM") ? CommentTextStart(data, encoding) : 1;
+					string rawStr = EncodingList[encoding].GetString(data, start, data.Length-start);
 
 					if (encoding == 0 || encoding == 1)
 					{
@@ -121,6 +123,19 @@ namespace TagInfo
 				}
 			}
 			return "";
+		}
+
+		/// <summary>
+		/// Skips a comment frame's encoding byte, 3-byte language and description, which ends
+		/// with a zero (two zero bytes in UTF-16).
+		/// </summary>
+		private static int CommentTextStart(byte[] data, byte encoding)
+		{
+			int width = (encoding == 1 || encoding == 2) ? 2 : 1;
+			int pos = 4;
+			while (pos + width <= data.Length && (data[pos] != 0 || data[pos + width - 1] != 0))
+				pos += width;
+			return Math.Min(pos + width, data.Length);
 		}
 
 		public void Read(string file)

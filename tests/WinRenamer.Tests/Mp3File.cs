@@ -4,10 +4,11 @@ using System.Text;
 
 namespace WinRenamer.Tests
 {
-	// Writes a small MP3 file with an ID3v2 tag of the given version and, if given, an ID3v1 tag.
+	// Writes a small MP3 file with an ID3v2 tag of the given version, its frames in the given
+	// text encoding (their text holding the bytes as ISO-8859-1 characters) and, if given, an ID3v1 tag.
 	static class Mp3File
 	{
-		public static string Write(string path, byte version, string[,] frames, byte[] v1 = null)
+		public static string Write(string path, byte version, string[,] frames, byte[] v1 = null, byte encoding = 0)
 		{
 			List<byte> body = new List<byte>();
 			for (int i = 0; i < frames.GetLength(0); i++)
@@ -18,7 +19,7 @@ namespace WinRenamer.Tests
 				if (version == 2) body.AddRange(new byte[] { 0, (byte)(size >> 8), (byte)size });
 				else if (version == 3) body.AddRange(new byte[] { 0, 0, (byte)(size >> 8), (byte)size, 0, 0 });
 				else body.AddRange(new byte[] { 0, 0, (byte)(size >> 7), (byte)(size & 0x7F), 0, 0 });
-				body.Add(0);
+				body.Add(encoding);
 				body.AddRange(text);
 			}
 			body.AddRange(new byte[16]); // Padding

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text;
 using TagInfo;
 using Xunit;
 
@@ -33,6 +34,20 @@ namespace WinRenamer.Tests
 			Assert.Equal("Rock", tag.Genre);
 			Assert.Equal("3", tag.TrackString);
 			Assert.Equal("12", tag.TotalTracks);
+		}
+
+		[Fact]
+		public void CommentIsTheTextAfterLanguageAndDescription()
+		{
+			Func<string, string> utf16 = s => Encoding.GetEncoding(28591).GetString(Encoding.Unicode.GetBytes("\uFEFF" + s));
+			Mp3File.Write(file, 3, new string[,] { { "COMM", "engAbout\0Great tune" } });
+			Id3v2 tag = new Id3v2();
+			tag.Read(file);
+			Assert.Equal("Great tune", tag.Comment);
+			Mp3File.Write(file, 3, new string[,] { { "COMM", "eng" + utf16("About") + "\0\0" + utf16("Great tune") } }, null, 1);
+			tag = new Id3v2();
+			tag.Read(file);
+			Assert.Equal("Great tune", tag.Comment);
 		}
 
 		[Fact]
