@@ -83,22 +83,21 @@ namespace LorreTor
 				return;
 			}
 
-			// The extension comparison ignores case, so "jpg" becoming "JPG" is not flagged. A
-			// warning here returns early, so a changed extension skips the invalid-character and
-			// no-change checks.
-			if (NewName.Ext.ToLower() != OldName.Ext.ToLower())
-			{
-				// Warning, extension changed.
-				SetStatus(StatusLevelType.Warning, "Extension Changed");
-				return;
-			}
-
 			// Check for invalid chars
 			// \  /  :  ?  *  "  <  > |
 			if (NewName.Name.IndexOfAny(Path.GetInvalidPathChars()) != -1
 				|| NewName.Name.IndexOfAny(new char[] {'\\', '/', ':', '?', '*'}) != -1)
 			{
 				SetStatus(StatusLevelType.Error, "Invalid Characters");
+				return;
+			}
+
+			// The extension comparison ignores case, so "jpg" becoming "JPG" is not flagged. A
+			// warning here returns early, so a changed extension skips the no-change check.
+			if (NewName.Ext.ToLower() != OldName.Ext.ToLower())
+			{
+				// Warning, extension changed.
+				SetStatus(StatusLevelType.Warning, "Extension Changed");
 				return;
 			}
 
@@ -1151,7 +1150,7 @@ namespace LorreTor
 			else if (type == RenameType.TrTiYe)
 			{
 				// Track - Title - Year
-				if (id3Tag.Track == 0 || id3Tag.Album == "" || id3Tag.Title == "" || id3Tag.Year == "") 
+				if (id3Tag.Track == 0 || id3Tag.Title == "" || id3Tag.Year == "") 
 				    someEmpty = true;
 				
 				NewName.NameWoutExt = String.Format("{0} - {1} ({2})",
@@ -1166,8 +1165,8 @@ namespace LorreTor
 			}
 			
 			// With skipIfEmpty, missing tags block the rename with an error. Otherwise the name is
-			// still built but flagged with a warning, which DoRename still renames. Either way
-			// RecomputeStatus is skipped.
+			// still built and checked, and a name that passes is flagged with a warning, which
+			// DoRename still renames.
 			if (someEmpty) 
 			{
 				if (skipIfEmpty)
@@ -1179,7 +1178,8 @@ namespace LorreTor
 			
 			if (someEmpty)
 			{
-				SetStatus(StatusLevelType.Warning, "Empty Tags"); 
+				RecomputeStatus();
+				if (StatusLevel != StatusLevelType.Error) SetStatus(StatusLevelType.Warning, "Empty Tags"); 
 				return;
 			}
 			
@@ -1303,7 +1303,8 @@ namespace LorreTor
 			
 			if (someEmpty)
 			{
-				SetStatus(StatusLevelType.Warning, "Empty Tags"); 
+				RecomputeStatus();
+				if (StatusLevel != StatusLevelType.Error) SetStatus(StatusLevelType.Warning, "Empty Tags"); 
 				return;
 			}
 			

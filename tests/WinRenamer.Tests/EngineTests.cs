@@ -78,6 +78,11 @@ namespace WinRenamer.Tests
 			r.Reset();
 			r.Mp3FreeStyle("(", RenameType.Year, ") ", RenameType.Genre, " ", RenameType.OldName, "!", true);
 			Assert.Equal("(2001) Rock song!.mp3", r.NewName.Name);
+			Mp3File.Write(Path.Combine(dir, "noalbum.mp3"), 3, new string[,] { { "TIT2", "Title" }, { "TRCK", "3" }, { "TYER", "2001" } });
+			r = R("noalbum.mp3");
+			r.Mp3Common(RenameType.TrTiYe, true);
+			Assert.Equal("03 - Title (2001).mp3", r.NewName.Name);
+			Assert.Equal(StatusLevelType.PreviewOk, r.StatusLevel);
 		}
 
 		[Fact]
