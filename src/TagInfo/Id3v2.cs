@@ -114,10 +114,7 @@ namespace TagInfo
 					int start = frameName.StartsWith("COM") ? CommentTextStart(data, encoding) : 1;
 					string rawStr = EncodingList[encoding].GetString(data, start, data.Length-start);
 
-					if (encoding == 0 || encoding == 1)
-					{
-						rawStr = rawStr.Trim('\uFFFE','\uFEFF','\0');
-					}
+					rawStr = rawStr.Trim('\uFFFE','\uFEFF','\0');
 
 					return rawStr.Trim();
 				}
@@ -149,24 +146,31 @@ namespace TagInfo
 			catch (Exception) {return;}
 
 			br = new BinaryReader(fs);
+			// Frames of a file read before are dropped.
+			framesHash.Clear();
 
-			ReadHeader(br);
-
-			if (HasTag)
+			try
 			{
-				if (IsFlagSet(FlagType.ExtendedHeaderPresent))
-					ReadExtendedHeader(br);
+				ReadHeader(br);
 
-				ReadFrames(br);
+				if (HasTag)
+				{
+					if (IsFlagSet(FlagType.ExtendedHeaderPresent))
+						ReadExtendedHeader(br);
 
-				if (IsFlagSet(FlagType.FooterPresent))
-					ReadFooter(br);
+					ReadFrames(br);
+
+					if (IsFlagSet(FlagType.FooterPresent))
+						ReadFooter(br);
+				}
+
+				// Runs even without a tag. With no frames, every field becomes empty.
+				ParseSongInfoFrames();
 			}
-
-			// Runs even without a tag. With no frames, every field becomes empty.
-			ParseSongInfoFrames();
-
-			br.Close();
+			finally
+			{
+				br.Close();
+			}
 		}
 
 		private void ReadHeader(BinaryReader br)
@@ -209,7 +213,7 @@ namespace TagInfo
 				{	framesHash.Add(frame.Id, frame);
 				}catch (Exception) {}
 
-			} while (br.BaseStream.Position <= Convert.ToInt64(Size));
+			} while (br.BaseStream.Position < Convert.ToInt64(Size));
 		}
 
 		private void ReadFooter(BinaryReader br)
@@ -222,9 +226,11 @@ namespace TagInfo
 			br.ReadBytes(2);
 			long remaining = br.BaseStream.Length - br.BaseStream.Position;
 			if (remaining < 0) remaining = 0;
-			// The skip is capped at the bytes left, so the position never passes the end of the
-			// stream.
-			br.BaseStream.Position += Math.Min((long)ExtHeaderSize, remaining);
+			// The size leaves out its own 4 bytes in v2.3 and counts them in v2.4, so what is
+			// already read is taken off. The skip is capped at the bytes left, so the position
+			// never passes the end of the stream.
+			long skip = Math.Max(0, (long)ExtHeaderSize - (Version == 3 ? 2 : 6));
+			br.BaseStream.Position += Math.Min(skip, remaining);
 		}
 
 		private void ParseSongInfoFrames()

@@ -21,6 +21,9 @@ namespace WinRenamer.Tests
 			Assert.Equal("Title", tag.Title);
 			Assert.Equal("Artist", tag.Artist);
 			Assert.Equal("Jazz", tag.Genre);
+			Mp3File.Write(file, 2, new string[,] { { "TT2", "Other" } });
+			tag.Read(file);
+			Assert.Equal("Other", tag.Title);
 		}
 
 		[Fact]
@@ -59,6 +62,13 @@ namespace WinRenamer.Tests
 			tag.Read(file);
 			Assert.True(tag.HasTag);
 			Assert.Equal("", tag.Title);
+			// A last frame that ends where the tag does, with no padding, is the last one read.
+			File.WriteAllBytes(file, new byte[] { (byte)'I', (byte)'D', (byte)'3', 3, 0, 0, 0, 0, 0, 12,
+				(byte)'T', (byte)'I', (byte)'T', (byte)'2', 0, 0, 0, 2, 0, 0, 0, (byte)'a', 0xFF, 0xFB, 0x90, 0, 0, 0, 0, 0, 0, 0, 0, 0 });
+			tag = new Id3v2();
+			tag.Read(file);
+			Assert.Equal("a", tag.Title);
+			Assert.Single(tag.framesHash);
 		}
 
 		[Fact]
