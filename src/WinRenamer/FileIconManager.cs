@@ -40,11 +40,13 @@ namespace WinRenamer
 			// go by the given attributes rather than the disk.
 			Icon icon = GetSystemIcon(Path.GetTempPath(), true);
 			List.Images.Add(icon);
+			Win32.DestroyIcon(icon.Handle);
 			GenericIconIndexForFolder = List.Images.Count - 1;
 
 			// An empty name with normal attributes yields the icon for a file with no extension.
 			icon = GetSystemIcon("", false);
 			List.Images.Add(icon);
+			Win32.DestroyIcon(icon.Handle);
 			GenericIconIndexForFile = List.Images.Count - 1;
 		}
 
@@ -68,6 +70,7 @@ namespace WinRenamer
 			{
 				Icon icon = GetSystemIcon(ext, false);
 				List.Images.Add(icon);
+				Win32.DestroyIcon(icon.Handle);
 				index = List.Images.Count - 1 ;
 				NameIndexList.Add(new NameIndexPair(ext, index));
 			}
@@ -97,6 +100,8 @@ namespace WinRenamer
 			return -1;
 		}
 
+		// The icon wraps the shell's handle, which its caller destroys once the image list
+		// holds a copy.
 		static private Icon GetSystemIcon(string path, bool isDirectory)
 		{
 			Win32.SHFILEINFO  shfi = new Win32.SHFILEINFO();

@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 namespace WinRenamer
 {
 	/// <summary>
-	/// Windows shell calls.
+	/// Windows shell and icon calls.
 	/// </summary>
 	public class Win32
 	{
@@ -22,5 +22,8 @@ namespace WinRenamer
 
 		[DllImport("shell32.dll", CharSet = CharSet.Auto)]
 		public static extern IntPtr SHGetFileInfo(string pszPath, uint dwFileAttributes, ref SHFILEINFO psfi, uint cbSizeFileInfo, uint uFlags);
+
+		[DllImport("user32.dll")]
+		public static extern bool DestroyIcon(IntPtr hIcon);
 	}
 }
