@@ -93,8 +93,7 @@ namespace TagInfo
 			uint x = 0;
 			foreach (byte b in bytes)
 			{
-				char c = (char)b;
-				x = (x << 7) | ((uint)c & 0x7F);
+				x = (x << 7) | (uint)(b & 0x7F);
 			}
 			return x;
 		}
@@ -179,9 +178,7 @@ namespace TagInfo
 
 			if (br.BaseStream.Length < ID3_HEADER_SIZE)	return;
 			
-			char[] array = System.Text.Encoding.ASCII.GetChars(br.ReadBytes(3));
-			string Header = new string(array);
-			if( Header != "ID3") return;
+			if( Encoding.ASCII.GetString(br.ReadBytes(3)) != "ID3") return;
 			
 			Version = br.ReadByte();
 			Revision = br.ReadByte();
@@ -204,7 +201,7 @@ namespace TagInfo
 				if (frame.IsPadding) 
 				{
 					// Padding fills the rest of the tag, so reading jumps straight to its end.
-					br.BaseStream.Position = Convert.ToInt64(Size);
+					br.BaseStream.Position = Size;
 					break;
 				}
 				
@@ -213,7 +210,7 @@ namespace TagInfo
 				{	framesHash.Add(frame.Id, frame);
 				}catch (Exception) {}
 
-			} while (br.BaseStream.Position < Convert.ToInt64(Size));
+			} while (br.BaseStream.Position < Size);
 		}
 
 		private void ReadFooter(BinaryReader br)
