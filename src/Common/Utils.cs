@@ -3,7 +3,7 @@ using System;
 namespace Common
 {
 	/// <summary>
-	/// Collection of usefUlitity methods -- helpers!
+	/// Collection of useful utility methods -- helpers!
 	/// </summary>
 	public class Utils
 	{
