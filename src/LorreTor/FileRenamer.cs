@@ -1176,14 +1176,8 @@ namespace LorreTor
 			    }
 			}
 			
-			if (someEmpty)
-			{
-				RecomputeStatus();
-				if (StatusLevel != StatusLevelType.Error) SetStatus(StatusLevelType.Warning, "Empty Tags"); 
-				return;
-			}
-			
 			RecomputeStatus();
+			if (someEmpty && StatusLevel != StatusLevelType.Error) SetStatus(StatusLevelType.Warning, "Empty Tags"); 
 		}
 		
 		private bool Mp3AddTag(string textBefore, 
@@ -1301,14 +1295,8 @@ namespace LorreTor
 			    }
 			}
 			
-			if (someEmpty)
-			{
-				RecomputeStatus();
-				if (StatusLevel != StatusLevelType.Error) SetStatus(StatusLevelType.Warning, "Empty Tags"); 
-				return;
-			}
-			
 			RecomputeStatus();
+			if (someEmpty && StatusLevel != StatusLevelType.Error) SetStatus(StatusLevelType.Warning, "Empty Tags"); 
 		}
 	} // end of FileRenamer class
 
